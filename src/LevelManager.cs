@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class LevelManager : MonoBehaviour {
+
+	public GameObject[] riders;
+	public GameObject[] exitters;
+}
