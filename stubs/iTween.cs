@@ -31,7 +31,7 @@ public class iTween : MonoBehaviour {
 	}
 
 	public static GameObject CameraFadeAdd () {
-		if (fader == null || !Engine.objects.Contains (fader)) {
+		if (!Engine.objects.Contains (fader)) {
 			fader = new GameObject ("iTween Camera Fade");
 			cameraFade = 0;
 		}
