@@ -123,7 +123,7 @@ public class RiderNearDoor : MonoBehaviour {
 					oneTimeCheck = true;
 				}
 			} else {
-				gpm.dialogScript.dialogText.text = "Now Pick 2nd agent from Shopping Mall & drop Him to Crime Scene.";
+				gpm.dialogScript.dialogText.text = "Now Pick Passengers from College Stop & drop Them to Museum Stop.";
 				gpm.dialogScript.MoveToCenter ();
 				GameConstants.firstObjectiveCleared = true;
 				ridersCheck = false;
@@ -137,7 +137,7 @@ public class RiderNearDoor : MonoBehaviour {
 					oneTimeCheck = true;
 				}
 			} else {
-				gpm.dialogScript.dialogText.text = "Now Pick 2nd agent from Crime Scene & drop Him to Laboratory.";
+				gpm.dialogScript.dialogText.text = "Now Pick Passengers from Park Stop & drop Them to Star Hotel Stop.";
 				gpm.dialogScript.MoveToCenter ();
 				GameConstants.firstObjectiveCleared = true;
 				ridersCheck = false;
@@ -154,7 +154,7 @@ public class RiderNearDoor : MonoBehaviour {
 				}
 			} else {
 				
-				gpm.dialogScript.dialogText.text = "Now Pick 2nd agent from Mall & drop Him to Restaurant.";
+				gpm.dialogScript.dialogText.text = "Now Pick Passengers from Shopping Mall Stop & drop Them at Hospital Stop.";
 				gpm.dialogScript.MoveToCenter ();
 				GameConstants.firstObjectiveCleared = true;
 				ridersCheck = false;

@@ -218,14 +218,14 @@ public class GameTests {
 	}
 
 	[Theory]
-	[InlineData (7, "Now Pick 2nd agent from Mall & drop Him to Restaurant.")]
-	[InlineData (9, "Now Pick 2nd agent from Crime Scene & drop Him to Laboratory.")]
-	[InlineData (10, "Now Pick 2nd agent from Shopping Mall & drop Him to Crime Scene.")]
-	public void TwoLegLevelShowsTheSecondInstructionAndOneMorePassenger (int level, string instruction) {
+	[InlineData (7, "Pick Passengers from Shopping Mall Stop & drop Them at Hospital Stop")]
+	[InlineData (9, "Pick Passengers from Park Stop & drop Them to Star Hotel Stop")]
+	[InlineData (10, "Pick Passengers from College Stop & drop Them to Museum Stop")]
+	public void TwoLegLevelShowsTheSecondInstructionAndOneMorePassenger (int level, string secondLeg) {
 		int count = GameConstants.riderCount [level];
-		Play (level);
+		Assert.EndsWith (", then " + secondLeg, Play (level));
 		Run ("drive", "wait 6", "drive");
-		Assert.Contains ("| arrow Start2 | texture 1 | dialog: " + instruction, Run ("wait 9"));
+		Assert.Contains ("| arrow Start2 | texture 1 | dialog: Now " + secondLeg + ".", Run ("wait 9"));
 		Run ("drive", "wait 1.1");
 		Assert.Equal (Only (count), Shown (Host.gpm.lm.riders));
 		Run ("wait 5", "drive", "wait 1.1");
