@@ -1,5 +1,5 @@
-// One short test a job of shared/jobs.md, then the rules the jobs rest on. Each runs the game's
-// scripts through the example's scenes and commands, starting from the main menu with nothing stored.
+// A test of each thing the game does, then the rules they rest on. Each runs the game's scripts
+// through the example's scenes and commands, starting from the main menu with nothing stored.
 using System;
 using System.IO;
 using System.Linq;
